@@ -1,0 +1,321 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.IO;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using System.Xml.Serialization;
+
+namespace ArmyProject
+{
+    public partial class Options : Window
+    {
+        private CodesList codes;
+        private XmlSerializer serializer = new XmlSerializer(typeof(CodesList));
+
+        public CodesList Codes
+        {
+            get
+            {
+                return codes;
+            }
+
+            set
+            {
+                codes = value;
+            }
+        }
+
+        /// <summary>
+        /// The cities file is parsed but the ArmyList objects built from it are thrown away; only
+        /// Deserialize affects Codes.
+        /// </summary>
+        public Options()
+        {
+            ICON = BitmapFrame.Create(new Uri("pack://siteoforigin:,,,/Icons/AppIcon.ico", UriKind.RelativeOrAbsolute));
+            InitializeComponent();
+            XmlCodesList file = new XmlCodesList();
+            string path = Directory.GetCurrentDirectory();
+            // This path is taken relative to the working directory, and Searcher then prefixes the
+            // directory a second time.
+            path = path + "/../../Cities/cities.xml";
+            List<List<string>> storage = file.Searcher(path);
+            foreach (List<string> line in storage)    //create the xml(all codes)
+            {
+                int number = 0;
+                ArmyList complete = new ArmyList();
+                foreach (string city in line)
+                {
+                    complete.ListArmy.Add(new Army
+                    {
+                        Name = number.ToString(),
+                        Details = new ArmyDetails
+                        {
+                            Citie = city.ToString(),
+                            Chef = ""
+                        }
+                    });
+                    number = number + 1;
+                }
+            }
+            Deserialize();
+        }
+        #region Options etat limite
+        /// <summary>
+        /// When no codes file exists, a single default code is created and written out. This throws
+        /// if the ./Codes folder does not exist.
+        /// </summary>
+        public void Deserialize()
+        {
+            bool test = File.Exists(@"./Codes/codes");
+            if (test)
+            {
+                CodesList serializable;
+                System.IO.TextReader TextReader = new StreamReader(@"./Codes/codes");
+                object obj = serializer.Deserialize(TextReader);
+                serializable = (CodesList)obj;
+                TextReader.Close();
+                Codes = serializable;
+                refreshBox();
+            }
+            else
+            {
+                CodesList test2 = new CodesList();
+                test2.ListCodes.Add(new CodeDetails
+                {
+                    CodeName = "IMPORTANT STRATEGIE ADMIN",
+                    CodeColor = "#df2218",
+                    CodeNation = "Network"
+                });
+                Codes = test2;
+                Serialize(test2);
+            }
+        }
+
+        public void Serialize(CodesList codes)
+        {
+            TextWriter TextWriter = new StreamWriter(@"./Codes/codes", false);
+            serializer.Serialize(TextWriter, codes);
+            TextWriter.Close();
+        }
+
+        public void refreshBox()
+        {
+            var ObColl = new ObservableCollection<CodesVisuData>();
+            foreach (CodeDetails item in Codes.ListCodes)
+            {
+                ObColl.Add(GetContent(item.CodeName));
+            }
+            CodesIndexRFZS.ItemsSource = ObColl;
+        }
+
+        private ImageSource ICON;
+        #endregion
+        #region Fonctions
+        /// <summary>
+        /// Unknown names come back with placeholder colour #FF00FF and empty text. If names repeat,
+        /// the last match wins.
+        /// </summary>
+        private CodesVisuData GetContent(string CodeName)
+        {
+            CodesVisuData item = new CodesVisuData();
+            item.CodeColor = "#FF00FF";
+            item.CodeName = "";
+            item.CodeNation = "";
+
+            foreach (var code in Codes.ListCodes)
+            {
+                if (code.CodeName == CodeName)
+                {
+                    item.CodeColor = code.CodeColor;
+                    item.CodeName = code.CodeName;
+                    item.CodeNation = code.CodeNation;
+                }
+            }
+            return item;
+        }
+        #endregion
+        #region Boutons
+        /// <summary>
+        /// Codes is replaced with an empty list, and nothing shown reloads it.
+        /// </summary>
+        private void BoutonMenu_Click(object sender, RoutedEventArgs e)
+        {
+            codes = new CodesList();
+            Hide();        //je le cache au cas ou s'il est caché (pour l'afficher)
+            Show();
+        }
+
+        private void SearchingItem_Click(object sender, RoutedEventArgs e)
+        {
+            var ObColl = new ObservableCollection<CodesVisuData>();
+            foreach (CodeDetails item in Codes.ListCodes)
+            {
+                if (item.CodeName.ToLower().Contains(SearchingLocation.Text.ToLower()))
+                {
+                    ObColl.Add(GetContent(item.CodeName));
+                }
+            }
+            CodesIndexRFZS.ItemsSource = ObColl;
+        }
+
+        private void AddItem_Click(object sender, RoutedEventArgs e)
+        {
+                // This compares references to a literal string. The button label is set to the
+                // same value in both branches, so after the first click every click takes the
+                // accept path.
+                if(HiddenButtonAddItem.Content != "Accepter")
+                {
+                NameCode.Visibility = Visibility.Visible;
+                ColorCode.Visibility = Visibility.Visible;
+                AddNationCode.Visibility = Visibility.Visible;
+                HiddenButtonAddItem.Visibility = Visibility.Visible;
+                CancelButtonAddItem.Visibility = Visibility.Visible;
+                HiddenButtonAddItem.Content = "Accepter";
+            }
+            else { 
+            CodeDetails details = new CodeDetails();
+            details.CodeName = NameCode.Text;
+            details.CodeColor = ColorCode.Text;
+            details.CodeNation = AddNationCode.Text;
+            bool test = true;
+            // Names are compared exactly, including case; a duplicate name is ignored without any
+            // message.
+            foreach (CodeDetails item in Codes.ListCodes)
+            {
+                if(String.Equals(item.CodeName, details.CodeName) == true)
+                    {
+                        test = false;
+                    }
+            }
+            if(test == true)
+            {
+            Codes.ListCodes.Add(details);
+            Serialize(Codes);
+            refreshBox();
+            }
+            NameCode.Clear();
+            ColorCode.Clear();
+            AddNationCode.Clear();
+            NameCode.Visibility = Visibility.Hidden;
+            ColorCode.Visibility = Visibility.Hidden;
+            AddNationCode.Visibility = Visibility.Hidden;
+            HiddenButtonAddItem.Visibility = Visibility.Hidden;
+            CancelButtonAddItem.Visibility = Visibility.Hidden;
+            HiddenButtonAddItem.Content = "Accepter";
+            }
+        }
+        private void CancelButtonAddItem_Click(object sender, RoutedEventArgs e)
+        {
+            UnvisibleAddItem();
+            NameCode.Clear();
+            ColorCode.Clear();
+            AddNationCode.Clear();
+        }
+
+        private void DeleteItem_Click(object sender, RoutedEventArgs e)
+        {
+            CodeDetails details = new CodeDetails();
+            details.CodeName = NameCodeLoaded1.Text;
+            details.CodeColor = ColorCodeLoaded1.Text;
+            details.CodeNation = NationCodeLoaded1.Text;
+            CheckAndChange(details);
+        }
+
+        private void GoUpPage_Click(object sender, RoutedEventArgs e)
+        {
+            Debug.Print("test");
+        }
+
+        private void GoDowmPage_Click(object sender, RoutedEventArgs e)
+        {
+            Debug.Print("test");
+        }
+        #endregion
+        #region Fonctions Items
+        /// <summary>
+        /// Removes the first code where any field contains the given value. An empty text box
+        /// matches every code, so the first code is removed.
+        /// </summary>
+        public void CheckAndChange(CodeDetails details)
+        {
+            foreach (CodeDetails item in Codes.ListCodes)
+            {
+                if (item.CodeName.Contains(details.CodeName) || item.CodeColor.Contains(details.CodeColor) || item.CodeNation.Contains(details.CodeNation))
+                {
+                    // Returning straight after Remove keeps the foreach from throwing on the
+                    // changed collection.
+                    Codes.ListCodes.Remove(item);
+                    Serialize(Codes);
+                    refreshBox();
+                    return;
+                }
+            }
+        }
+        /// <summary>
+        /// Updates the first code where any field contains the given value, using the same matching
+        /// as CheckAndChange.
+        /// </summary>
+        public void CheckAndChangeAll(CodeDetails details)
+        {
+            int i = 0;
+            foreach (CodeDetails item in Codes.ListCodes)
+            {
+                if (item.CodeName.Contains(details.CodeName) || item.CodeColor.Contains(details.CodeColor) || item.CodeNation.Contains(details.CodeNation))
+                {
+                    if (details.CodeName != null)
+                    {
+                        item.CodeName = details.CodeName;
+                    }
+                    if (details.CodeColor != null)
+                    {
+                        item.CodeColor = details.CodeColor;
+
+                    }
+                    // CodeNation is copied when CodeColor is not null, not when CodeNation is not
+                    // null.
+                    if (details.CodeColor != null)
+                    {
+                        item.CodeNation = details.CodeNation;
+                    }
+                    Codes.ListCodes[i] = item;
+                    Serialize(Codes);
+                    refreshBox();
+                    return;
+                }
+                i++;
+            }
+        }
+        public void refreshIndexItem(int step)
+        {
+        }
+        #endregion
+        #region Fonctions visibility
+        public void UnvisibleAddItem()
+        {
+            NameCode.Visibility = Visibility.Hidden;
+            ColorCode.Visibility = Visibility.Hidden;
+            AddNationCode.Visibility = Visibility.Hidden;
+            HiddenButtonAddItem.Visibility = Visibility.Hidden;
+            CancelButtonAddItem.Visibility = Visibility.Hidden;
+            HiddenButtonAddItem.Content = "Accepter";
+        }
+
+        private void ModifyItem_Click(object sender, RoutedEventArgs e)
+        {
+            CodeDetails details = new CodeDetails();
+            details.CodeName = NameCodeLoaded2.Text;
+            details.CodeColor = ColorCodeLoaded2.Text;
+            details.CodeNation = NationCodeLoaded2.Text;
+            this.CheckAndChangeAll(details);
+        }
+
+        private void SaveAll_Click(object sender, RoutedEventArgs  e)
+        {
+            Serialize(Codes);
+        }
+        #endregion
+    }
+}
