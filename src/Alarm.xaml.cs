@@ -8,7 +8,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
 using System.Windows.Input;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 
 namespace ArmyProject
 {
@@ -18,29 +18,6 @@ namespace ArmyProject
         private Color classicGreen = (Color)ColorConverter.ConvertFromString("#311907");
         private Color classicRed = (Color)ColorConverter.ConvertFromString("#4e2105");
         private bool _isRed;
-        private Options options;
-
-        internal Options Options
-        {
-            get
-            {
-                return options;
-            }
-
-            set
-            {
-                options = value;
-            }
-        }
-
-        public Alarm(WebContent content)
-        {
-            _content = content;
-            InitializeComponent();
-            Icon = BitmapFrame.Create(new Uri("pack://siteoforigin:,,,/Icons/AppIcon.ico", UriKind.RelativeOrAbsolute));
-
-            Options = new Options();
-        }
 
         /// <summary>
         /// Builds one alarm per army from its first entry. Armies with no troops get the green
@@ -79,6 +56,7 @@ namespace ArmyProject
                             Cout = entry.Value.Armies.First().Cout,
                             Description = "La dernière maj de cette armée est vielle de : " + hour + "h " + min + "m",
                             Troops = entry.Value.Armies.First().Troops,
+                            link = entry.Value.Armies.First().Link,
                             Background = (Brush)new BrushConverter().ConvertFromString(classicGreen.ToString()),
                             Parchment = "#4e2105"
                         });
@@ -91,6 +69,7 @@ namespace ArmyProject
                             Cout = entry.Value.Armies.First().Cout,
                             Description = "La dernière maj de cette armée est vielle de : " + hour + "h " + min + "m",
                             Troops = entry.Value.Armies.First().Troops,
+                            link = entry.Value.Armies.First().Link,
                             Background = (Brush)new BrushConverter().ConvertFromString(classicRed.ToString()),
                             Parchment = "#311907"
                         });

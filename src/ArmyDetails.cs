@@ -8,7 +8,7 @@ namespace ArmyProject
     /// One army unit's record. Every field is a string and may be null.
     /// </summary>
     [Serializable]
-    public class ArmyDetails
+    public partial class ArmyDetails
     {
         private string _Name;
         private string _Maj;
@@ -58,7 +58,7 @@ namespace ArmyProject
     /// "ArmDetails", so that key must stay the same for existing serialized data to keep loading.
     /// </summary>
     [Serializable]
-    public class SerializableArm : ISerializable
+    public partial class SerializableArm : ISerializable
     {
         private List<ArmyDetails> _Armies;
         public List<ArmyDetails> Armies

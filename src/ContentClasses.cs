@@ -19,9 +19,8 @@ namespace ArmyProject
     /// Armies holds every report for one army; the code takes index 0 as the entry to show, which
     /// the sort code treats as the newest.
     /// </summary>
-    public class SerializableArm
+    public partial class SerializableArm
     {
-        public List<ArmyDetails> Armies;
         public string Description;
 
         /// <summary>
@@ -44,15 +43,9 @@ namespace ArmyProject
     #endregion
 
     #region Details Of Army
-    public class ArmyDetails
+    public partial class ArmyDetails
     {
-        public string Name { get; set; }
-        public string Citie { get; set; }
-        public string Chef { get; set; }
         public string Prestige { get; set; }
-        public string Countrie { get; set; }
-        public string Province { get; set; }
-        public string Maj { get; set; }
         public string Link { get; set; }
         public string Troops { get; set; }
         public string Cout { get; set; }
@@ -71,7 +64,7 @@ namespace ArmyProject
             get { return ("pack://siteoforigin:,,,/Icons/Alarm_BoxIcon.png"); }
         }
         /// <summary>
-        /// MakeAlarms never sets link, so the links in the update tab come out null.
+        /// The army's link, which the update tab opens.
         /// </summary>
         public string link { get; set; }//lien
         public string Parchment { get; set; }//parchemin

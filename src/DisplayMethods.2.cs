@@ -7,7 +7,7 @@ namespace ArmyProject
     /// <summary>
     /// The filter flags are static, so they are shared by every instance of DisplayMethods.
     /// </summary>
-    public class DisplayMethods
+    public partial class DisplayMethods
     {
         //Sorting codes :
         internal static bool ActualyLogged = true;
@@ -17,12 +17,6 @@ namespace ArmyProject
         internal static bool onlyEnnemies = false;
         internal static bool onlyEnnemiAndFrench = false;
 
-        #region Public voids
-        public List<ArmyDetails> GetDisplayedList()
-        {
-            return SortArmies(WebContent.getSArms(), WebContent.getArmies(), new List<string>(), new List<string>());
-        }
-        #endregion
         #region sorting codes
         /// <summary>
         /// The flags are checked in order of priority: freshness, then French or enemy, then

@@ -17,7 +17,7 @@ namespace ArmyProject
     /// <summary>
     /// Filters the first entry of each army, then groups what is left for display.
     /// </summary>
-    public class DisplayMethods 
+    public partial class DisplayMethods
     {
         List<ArmyDetails> DisplayList;
 
@@ -104,7 +104,7 @@ namespace ArmyProject
                 {
                     ListArmies = FiltreEnnemiesOnly(ListArmies, alarms).ToList();
                 }
-                if(item.IndexOf("Ennemies") >= 0 && item.IndexOf("Ennemies only") <=0) //Always display ennemies no matter what
+                if(item.IndexOf("Ennemies") >= 0 && item.IndexOf("Ennemies only") < 0) //Always display ennemies no matter what
                 {
                     ListArmies = FiltreEnnemies(ListArmies, DisplayArmies, alarms).ToList();
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
 using System.Text;
 using System.Net;
@@ -102,7 +103,7 @@ namespace ArmyProject
         {
             try
             {
-                WebRequest req = WebRequest.Create("http://www.players-search.example/RR/recherche.php");
+                WebRequest req = WebRequest.Create(ConfigurationManager.AppSettings["PlayersSearchUrl"]);
                 req.Method = "POST";
                 string postData = "Perso=" + name + "&ordre=&Page=1";
                 System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();

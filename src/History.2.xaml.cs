@@ -88,7 +88,7 @@ namespace ArmyProject
 
         private void Generation_Click(object sender, RoutedEventArgs e)
         {
-            _content.SortByCitie(codes, GetDisplayedList());
+            _content.SortByCitie(Codes, GetDisplayedList());
         }
 
         private void Rebuild_Click(object sender, RoutedEventArgs e)
@@ -120,11 +120,6 @@ namespace ArmyProject
             return SortedList;
         }
 
-        private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
-        {
-            TextBox sendb = sender as TextBox;
-            FindData(sendb);
-        }
         public async void FindData(TextBox textBox)
         {
             await Taks_FindResult(textBox);

@@ -27,8 +27,10 @@ namespace ArmyProject
             InitializeComponent();
             TopBar.MouseLeftButtonDown += delegate { DragMove(); };
             content = cont;
+            _content = cont;
             Codes = codes;
             SArms = tmp;
+            _sArms = tmp;
             AllArmies = false;
             foreach(KeyValuePair<string,SerializableArm> item in SArms)
             {
@@ -92,6 +94,7 @@ namespace ArmyProject
                 // containing "a".
                 Combo.SelectedIndex = Combo.Items.IndexOf(value.First().Key);
             }
+            FindData(textBox);
         }
 
         private void CheckBox_Unchecked(object sender, System.Windows.RoutedEventArgs e)

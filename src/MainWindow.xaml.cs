@@ -182,6 +182,7 @@ namespace ArmyProject
             await Task.Delay(300);
             // ico may still be null; MakeLinks only shows the notification when it is not null.
             Alarm.MakeAlarms(content.ArmiesChanged, Update, ico);
+            Alarm.MakeAlarms(content, Update, ico);
         }
         /// <summary>
         /// Height is stored in sizex and Width in sizey; the restore code reads them back the same
@@ -576,8 +577,8 @@ namespace ArmyProject
         }
 
         /// <summary>
-        /// GetData returns null when an existing Following entry already contains the text, which
-        /// blocks duplicates.
+        /// GetData returns null when the player-search page can't be reached; a snapshot already
+        /// stored is not added twice.
         /// </summary>
         private void AddPersosEntry()
         {

@@ -15,53 +15,6 @@ namespace ArmyProject
         private CodesList codes;
         private XmlSerializer serializer = new XmlSerializer(typeof(CodesList));
 
-        public CodesList Codes
-        {
-            get
-            {
-                return codes;
-            }
-
-            set
-            {
-                codes = value;
-            }
-        }
-
-        /// <summary>
-        /// The cities file is parsed but the ArmyList objects built from it are thrown away; only
-        /// Deserialize affects Codes.
-        /// </summary>
-        public Options()
-        {
-            ICON = BitmapFrame.Create(new Uri("pack://siteoforigin:,,,/Icons/AppIcon.ico", UriKind.RelativeOrAbsolute));
-            InitializeComponent();
-            XmlCodesList file = new XmlCodesList();
-            string path = Directory.GetCurrentDirectory();
-            // This path is taken relative to the working directory, and Searcher then prefixes the
-            // directory a second time.
-            path = path + "/../../Cities/cities.xml";
-            List<List<string>> storage = file.Searcher(path);
-            foreach (List<string> line in storage)    //create the xml(all codes)
-            {
-                int number = 0;
-                ArmyList complete = new ArmyList();
-                foreach (string city in line)
-                {
-                    complete.ListArmy.Add(new Army
-                    {
-                        Name = number.ToString(),
-                        Details = new ArmyDetails
-                        {
-                            Citie = city.ToString(),
-                            Chef = ""
-                        }
-                    });
-                    number = number + 1;
-                }
-            }
-            Deserialize();
-        }
         #region Options etat limite
         /// <summary>
         /// When no codes file exists, a single default code is created and written out. This throws
@@ -77,7 +30,7 @@ namespace ArmyProject
                 object obj = serializer.Deserialize(TextReader);
                 serializable = (CodesList)obj;
                 TextReader.Close();
-                Codes = serializable;
+                codes = serializable;
                 refreshBox();
             }
             else
@@ -89,7 +42,7 @@ namespace ArmyProject
                     CodeColor = "#df2218",
                     CodeNation = "Network"
                 });
-                Codes = test2;
+                codes = test2;
                 Serialize(test2);
             }
         }
@@ -104,7 +57,7 @@ namespace ArmyProject
         public void refreshBox()
         {
             var ObColl = new ObservableCollection<CodesVisuData>();
-            foreach (CodeDetails item in Codes.ListCodes)
+            foreach (CodeDetails item in codes.ListCodes)
             {
                 ObColl.Add(GetContent(item.CodeName));
             }
@@ -125,7 +78,7 @@ namespace ArmyProject
             item.CodeName = "";
             item.CodeNation = "";
 
-            foreach (var code in Codes.ListCodes)
+            foreach (var code in codes.ListCodes)
             {
                 if (code.CodeName == CodeName)
                 {
@@ -151,7 +104,7 @@ namespace ArmyProject
         private void SearchingItem_Click(object sender, RoutedEventArgs e)
         {
             var ObColl = new ObservableCollection<CodesVisuData>();
-            foreach (CodeDetails item in Codes.ListCodes)
+            foreach (CodeDetails item in codes.ListCodes)
             {
                 if (item.CodeName.ToLower().Contains(SearchingLocation.Text.ToLower()))
                 {
@@ -163,9 +116,9 @@ namespace ArmyProject
 
         private void AddItem_Click(object sender, RoutedEventArgs e)
         {
-                // This compares references to a literal string. The button label is set to the
-                // same value in both branches, so after the first click every click takes the
-                // accept path.
+                // This compares references to a literal string. The first click shows the add row
+                // and labels its button "Accepter"; hiding the row puts back "Ajouter", so the
+                // next click shows the row again.
                 if(HiddenButtonAddItem.Content != "Accepter")
                 {
                 NameCode.Visibility = Visibility.Visible;
@@ -183,7 +136,7 @@ namespace ArmyProject
             bool test = true;
             // Names are compared exactly, including case; a duplicate name is ignored without any
             // message.
-            foreach (CodeDetails item in Codes.ListCodes)
+            foreach (CodeDetails item in codes.ListCodes)
             {
                 if(String.Equals(item.CodeName, details.CodeName) == true)
                     {
@@ -192,8 +145,8 @@ namespace ArmyProject
             }
             if(test == true)
             {
-            Codes.ListCodes.Add(details);
-            Serialize(Codes);
+            codes.ListCodes.Add(details);
+            Serialize(codes);
             refreshBox();
             }
             NameCode.Clear();
@@ -204,7 +157,7 @@ namespace ArmyProject
             AddNationCode.Visibility = Visibility.Hidden;
             HiddenButtonAddItem.Visibility = Visibility.Hidden;
             CancelButtonAddItem.Visibility = Visibility.Hidden;
-            HiddenButtonAddItem.Content = "Accepter";
+            HiddenButtonAddItem.Content = "Ajouter";
             }
         }
         private void CancelButtonAddItem_Click(object sender, RoutedEventArgs e)
@@ -241,14 +194,14 @@ namespace ArmyProject
         /// </summary>
         public void CheckAndChange(CodeDetails details)
         {
-            foreach (CodeDetails item in Codes.ListCodes)
+            foreach (CodeDetails item in codes.ListCodes)
             {
                 if (item.CodeName.Contains(details.CodeName) || item.CodeColor.Contains(details.CodeColor) || item.CodeNation.Contains(details.CodeNation))
                 {
                     // Returning straight after Remove keeps the foreach from throwing on the
                     // changed collection.
-                    Codes.ListCodes.Remove(item);
-                    Serialize(Codes);
+                    codes.ListCodes.Remove(item);
+                    Serialize(codes);
                     refreshBox();
                     return;
                 }
@@ -261,7 +214,7 @@ namespace ArmyProject
         public void CheckAndChangeAll(CodeDetails details)
         {
             int i = 0;
-            foreach (CodeDetails item in Codes.ListCodes)
+            foreach (CodeDetails item in codes.ListCodes)
             {
                 if (item.CodeName.Contains(details.CodeName) || item.CodeColor.Contains(details.CodeColor) || item.CodeNation.Contains(details.CodeNation))
                 {
@@ -280,8 +233,8 @@ namespace ArmyProject
                     {
                         item.CodeNation = details.CodeNation;
                     }
-                    Codes.ListCodes[i] = item;
-                    Serialize(Codes);
+                    codes.ListCodes[i] = item;
+                    Serialize(codes);
                     refreshBox();
                     return;
                 }
@@ -300,7 +253,7 @@ namespace ArmyProject
             AddNationCode.Visibility = Visibility.Hidden;
             HiddenButtonAddItem.Visibility = Visibility.Hidden;
             CancelButtonAddItem.Visibility = Visibility.Hidden;
-            HiddenButtonAddItem.Content = "Accepter";
+            HiddenButtonAddItem.Content = "Ajouter";
         }
 
         private void ModifyItem_Click(object sender, RoutedEventArgs e)
@@ -314,7 +267,7 @@ namespace ArmyProject
 
         private void SaveAll_Click(object sender, RoutedEventArgs  e)
         {
-            Serialize(Codes);
+            Serialize(codes);
         }
         #endregion
     }

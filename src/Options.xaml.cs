@@ -5,12 +5,22 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.Reflection;
 using System.Xml.Serialization;
 
 namespace ArmyProject
 {
+    /// <summary>
+    /// One name/value pair of the tag codes as written to BaliseCodeConf.
+    /// </summary>
+    public class item
+    {
+        public string name;
+        public string value;
+    }
+
     /// <summary>
     /// Logique d'interaction pour Options.xaml
     /// </summary>
@@ -30,6 +40,7 @@ namespace ArmyProject
         public Options()
         {
             Codes = new Dictionary<string, string>();
+            ICON = BitmapFrame.Create(new Uri("pack://siteoforigin:,,,/Icons/AppIcon.ico", UriKind.RelativeOrAbsolute));
             // Codes must exist before InitializeComponent, because the TextChanged handlers wired
             // in XAML may write into it while the controls are built.
             InitializeComponent();
@@ -37,6 +48,7 @@ namespace ArmyProject
             // Loading runs after InitializeComponent since it pushes the values into the named
             // controls.
             GetConfCodes();
+            Deserialize();
         }
         
         public void SetConfCodes()

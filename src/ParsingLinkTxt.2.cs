@@ -4,9 +4,9 @@ using System;
 namespace ArmyProject
 {
     /// <summary>
-    /// Reads ./Updater/link.txt; ReadFile throws if the file is missing.
+    /// Reads ./Updater/link.txt; ReadLines throws if the file is missing.
     /// </summary>
-    internal class ParsingLinkTxt
+    internal partial class ParsingLinkTxt
     {
         #region textreader
         private int Index;
@@ -52,16 +52,6 @@ namespace ArmyProject
         {
             Index = 0; //force reset in case u don't use ReadLines for multiple reading
             return TextReaderCreator(fileData);
-        }
-        /// <summary>
-        /// The result is not kept by the constructor in MainWindow, which only needs the call to
-        /// succeed.
-        /// </summary>
-        public string[] ReadFile()//Read all the text
-        {
-            Index = 0; //force reset in case u don't use ReadLines for multiple reading
-            string[] allLines = File.ReadAllLines(@"./Updater/link.txt");
-            return allLines;
         }
         /// <summary>
         /// Every line must contain '|', or the scan overruns the line.

@@ -20,7 +20,7 @@ namespace ArmyProject
         public List<RefNode> linked;
     }
 
-    class ParsingLinkTxt
+    partial class ParsingLinkTxt
     {
         List<CitieNode> ListNodes;
         List<string> res;
@@ -82,7 +82,7 @@ namespace ArmyProject
             CitieNode start = ListNodes.Find(x => x.name == lastPos);
             // More than 30 days or an unknown start city shows a message and returns null.
             if (start == null || days > 30) {
-                MessageBox.Show("Citie not handled or army not seen for more than five days.", "Sorry...", MessageBoxButton.OK, MessageBoxImage.Error);
+                ShowNotHandled();
                 return null;
             }
             foreach (RefNode dest in start.linked)
@@ -93,6 +93,14 @@ namespace ArmyProject
             res = res.Distinct().ToList();
             // Only the last distinct name found is returned, not the whole list.
             return res.Last();
+        }
+
+        /// <summary>
+        /// The message stands in a method of its own, so that the graph walk runs without WPF.
+        /// </summary>
+        private static void ShowNotHandled()
+        {
+            MessageBox.Show("Citie not handled or army not seen for more than five days.", "Sorry...", MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
         /// <summary>

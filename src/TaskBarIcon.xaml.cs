@@ -12,6 +12,8 @@ namespace ArmyProject
         {
             InitializeComponent();
             MyNotification.Icon = ArmyProject.Properties.Resources.AppIcon;
+            // This window is never shown, so the tray icon is created here rather than on Loaded.
+            MyNotification.ForceCreate(false);
             _Window = window;
         }
 
@@ -43,7 +45,7 @@ namespace ArmyProject
 
         public void DisplayPopupNotif()
         {
-            Balloon balloon = new Balloon();
+            UpdateBalloon balloon = new UpdateBalloon();
             balloon.BalloonText = "Warning !";
             MyNotification.ShowCustomBalloon(balloon, PopupAnimation.Slide, 5000);
         }

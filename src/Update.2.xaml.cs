@@ -6,7 +6,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
 using System.IO;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using System.Windows.Input;
 
 namespace ArmyProject
@@ -24,26 +24,13 @@ namespace ArmyProject
     public partial class Update : Window
     {
         public bool Enabled;
-        /// <summary>
-        /// Defaults that apply until a saved status file is loaded in Window_Loaded.
-        /// </summary>
-        public bool InfoPopup = true;
         public bool done = false;
-        public bool SilentMode = false;
         public bool SuiviPopup = false;
 
         public Color green = (Color)ColorConverter.ConvertFromString("#008000");
         public Color red = (Color)ColorConverter.ConvertFromString("#a52a2a");
 
         private XmlSerializer serializer = new XmlSerializer(typeof(UpdateTempData));
-
-        public Update(MainWindow window)
-        {
-            InitializeComponent();
-            Icon = BitmapFrame.Create(new Uri("pack://siteoforigin:,,,/Icons/AppIcon.ico", UriKind.RelativeOrAbsolute));
-        }
-
-
 
         #region methode
 
@@ -201,16 +188,6 @@ namespace ArmyProject
                 SilentMode = false;
                 Enabled = false;
             }
-        }
-
-        private void PopupButton_Click(object sender, RoutedEventArgs e)
-        {
-            InfoPopup = !InfoPopup;
-        }
-
-        private void SilentButton_Click(object sender, RoutedEventArgs e)
-        {
-            SilentMode = !SilentMode;
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using System;
 using System.CodeDom;
 using System.Collections.Generic;
@@ -7,6 +7,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media.Imaging;
 namespace ArmyProject
 {
     /// <summary>
@@ -34,6 +35,7 @@ namespace ArmyProject
             window = wind;
             UpdateTime = _Time.ToString()+" "+unite;
             InitializeComponent();
+            Icon = BitmapFrame.Create(new Uri("pack://siteoforigin:,,,/Icons/AppIcon.ico", UriKind.RelativeOrAbsolute));
             DataContext = this;
             TopBar.MouseLeftButtonDown += delegate { DragMove(); };
             // The window starts hidden; closing it only hides it again, so the same instance and
@@ -189,32 +191,40 @@ namespace ArmyProject
             window.timer.Stop();
             if (AutoUpdate)
             {
-                switch (unite)
-                {
-                    case "m":
-                        window.timer.Interval = TimeSpan.FromMinutes(_Time);
-                        break;
-                    case "h":
-                        window.timer.Interval = TimeSpan.FromHours(_Time);
-                        break;
-                    case "j":
-                        window.timer.Interval = TimeSpan.FromDays(_Time);
-                        break;
-                    case "y":
-                        // A year is counted as 365 days, so 1 y gives 365 days.
-                        window.timer.Interval = TimeSpan.FromDays(_Time * 365);
-                        break;
-                    default:
-                        window.timer.Interval = TimeSpan.FromHours(00 + (8 * 1));
-                        break;
-                }
-                window.timer.Start();
+                StartTimer();
             }
             if (AutoLaunch) { Reg.SetRegistery(true); } else { Reg.SetRegistery(false); }
             // The options are written after the timer and the startup setting are applied. The
             // file is recreated from scratch each time.
             SerializeOptions();
             Hide();
+        }
+
+        /// <summary>
+        /// Sets the reload interval from _Time and unite, then starts the timer.
+        /// </summary>
+        private void StartTimer()
+        {
+            switch (unite)
+            {
+                case "m":
+                    window.timer.Interval = TimeSpan.FromMinutes(_Time);
+                    break;
+                case "h":
+                    window.timer.Interval = TimeSpan.FromHours(_Time);
+                    break;
+                case "j":
+                    window.timer.Interval = TimeSpan.FromDays(_Time);
+                    break;
+                case "y":
+                    // A year is counted as 365 days, so 1 y gives 365 days.
+                    window.timer.Interval = TimeSpan.FromDays(_Time * 365);
+                    break;
+                default:
+                    window.timer.Interval = TimeSpan.FromHours(00 + (8 * 1));
+                    break;
+            }
+            window.timer.Start();
         }
 
         private void SerializeOptions()
@@ -238,10 +248,18 @@ namespace ArmyProject
                 SaveUpdateOptions s = (SaveUpdateOptions)bf.Deserialize(stream);
                 stream.Close();
                 // AutoUpdate is set before UpdateTime because its setter may rewrite UpdateTime.
-                // The loaded text then overrides it, while _Time and unite keep their defaults.
+                // The loaded text then overrides it, and _Time and unite are read back from it.
                 this.AutoUpdate = s._AutoUpdate;
                 this.AutoLaunch = s._AutoLaunch;
                 this.UpdateTime = s._UpdateTime;
+                string[] time = s._UpdateTime.Split(' ');
+                _Time = int.Parse(time[0]);
+                unite = time[1];
+                // A saved auto update reloads at the saved interval from the start.
+                if (AutoUpdate)
+                {
+                    StartTimer();
+                }
                 this.SilentMode = s._SilentMode;
                 this.InfoPopup = s._InfoPopup;
             }

@@ -20,7 +20,7 @@ namespace ArmyProject
         public UpdateBalloon()
         {
             this.InitializeComponent();
-            Hardcodet.Wpf.TaskbarNotification.TaskbarIcon.AddBalloonClosingHandler(this, OnBalloonClosing);
+            H.NotifyIcon.TaskbarIcon.AddBalloonClosingHandler(this, OnBalloonClosing);
         }
 
         private void OnBalloonClosing(object sender, RoutedEventArgs e)
@@ -44,13 +44,13 @@ namespace ArmyProject
         }
         private void imgClose_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            var taskbarIcon = Hardcodet.Wpf.TaskbarNotification.TaskbarIcon.GetParentTaskbarIcon(this);
+            var taskbarIcon = H.NotifyIcon.TaskbarIcon.GetParentTaskbarIcon(this);
             taskbarIcon.CloseBalloon();
         }
         private void grid_MouseEnter(object sender, MouseEventArgs e)
         {
             if (isClosing) return;
-            var taskbarIcon = Hardcodet.Wpf.TaskbarNotification.TaskbarIcon.GetParentTaskbarIcon(this);
+            var taskbarIcon = H.NotifyIcon.TaskbarIcon.GetParentTaskbarIcon(this);
             taskbarIcon.ResetBalloonCloseTimer();
         }
         private void OnFadeOutCompleted(object sender, EventArgs e)

@@ -1,4 +1,4 @@
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media.Imaging;
 using System.Runtime.CompilerServices;
 using System.IO;
 using ArmyProject.Properties;
@@ -17,7 +18,7 @@ using System.Xml;
 namespace ArmyProject
 {
     /// <summary>
-    /// Saved with XmlSerializer, which writes only public read/write properties, so all three
+    /// Saved with XmlSerializer, which writes only public read/write properties, so all four
     /// settings must stay public with both get and set. Armies holds army names, the same strings
     /// as the keys of WebContent.SArms.
     /// </summary>
@@ -30,6 +31,10 @@ namespace ArmyProject
         public bool ASound { get { return _ASound; } set { _ASound = value; } }
         public bool APopup { get { return _APopup; } set { _APopup = value; } }
         public List<string> Armies { get { return _Armies; } set { _Armies = value; } }
+        /// <summary>
+        /// The "Alarms active" check box: the alarm list is only built while it is ticked.
+        /// </summary>
+        public bool LeaveEnable { get; set; }
     }
 
     /// <summary>
@@ -91,6 +96,8 @@ namespace ArmyProject
             this.Hide();
             inPopup = false;
             content = value;
+            _content = content;
+            Icon = BitmapFrame.Create(new Uri("pack://siteoforigin:,,,/Icons/AppIcon.ico", UriKind.RelativeOrAbsolute));
 
             foreach (KeyValuePair<string,SerializableArm>  Arm in content.SArms)
             {
@@ -207,6 +214,7 @@ namespace ArmyProject
             // The bound flags are copied in here, so the file holds the radio state at save time.
             _Options.APopup = this.APopup;
             _Options.ASound = this.ASound;
+            _Options.LeaveEnable = CheckActive.IsChecked == true;
 
             serializer.Serialize(filestream, _Options);
             filestream.Close();
@@ -222,8 +230,8 @@ namespace ArmyProject
                 using (Stream filestream = File.Open("./ArmiesArlamOptions.el", FileMode.Open))
                 {
                     XmlSerializer serializer = new XmlSerializer(typeof(AlarmOptions));
-                    // The items are added first, and the flag setters come last because setting
-                    // either one to true ticks CheckActive.
+                    // The items are added first, then the flag setters, which tick CheckActive when
+                    // true; the saved state of CheckActive is put back last.
                     _Options = (AlarmOptions)serializer.Deserialize(XmlReader.Create(filestream));
                     foreach (string str in _Options.Armies)
                     {
@@ -231,6 +239,7 @@ namespace ArmyProject
                     }
                     APopup = _Options.APopup;
                     ASound = _Options.ASound;
+                    CheckActive.IsChecked = _Options.LeaveEnable;
                 }
             }
             catch(FileNotFoundException error)
