@@ -41,6 +41,8 @@ namespace ArmyProject
         private void close_Click(object sender, RoutedEventArgs e)
         {
             _Window.ExitApplication();
+            // This window was never shown but still counts as open, so it is closed too for the program to end.
+            this.Close();
         }
 
         public void DisplayPopupNotif()

@@ -30,14 +30,16 @@ namespace ArmyProject
         /// <summary>
         /// The cities where the known armies were last seen.
         /// </summary>
-        public List<string> Villes { get; set; }
+        public List<string> Villes
+        {
+            get { return SArms.Values.Select(x => x.Armies[0].Citie).Distinct().OrderBy(x => x).ToList(); }
+        }
 
         public WebContent()
         {
             SArms = new Dictionary<string, SerializableArm>();
             Armies = new List<ArmyDetails>();
             ArmiesChanged = new List<string>();
-            Villes = new List<string>();
             if (File.Exists("./ArmiesDetails.el"))
             {
                 using (Stream stream = File.Open("./ArmiesDetails.el", FileMode.Open))
@@ -114,7 +116,6 @@ namespace ArmyProject
                 }
                 history.Armies.Insert(0, army);
             }
-            Villes = SArms.Values.Select(x => x.Armies[0].Citie).Distinct().OrderBy(x => x).ToList();
             using (Stream stream = File.Open("./ArmiesDetails.el", FileMode.Create))
             {
                 new BinaryFormatter().Serialize(stream, SArms);
