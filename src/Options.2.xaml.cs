@@ -92,7 +92,7 @@ namespace ArmyProject
         #endregion
         #region Boutons
         /// <summary>
-        /// Codes is replaced with an empty list, and nothing shown reloads it.
+        /// The codes list is replaced with an empty one, and nothing shown reloads it.
         /// </summary>
         private void BoutonMenu_Click(object sender, RoutedEventArgs e)
         {
