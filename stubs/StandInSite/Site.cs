@@ -81,7 +81,8 @@ namespace StandInSite
         {
             string head = ReadHead(stream);
             string body = "";
-            int length = HeaderValue(head, "Content-Length") == null ? 0 : int.Parse(HeaderValue(head, "Content-Length"));
+            string contentLength = HeaderValue(head, "Content-Length");
+            int length = contentLength == null ? 0 : int.Parse(contentLength);
             if (length > 0)
             {
                 if ("100-continue".Equals(HeaderValue(head, "Expect"), StringComparison.OrdinalIgnoreCase))
@@ -97,9 +98,10 @@ namespace StandInSite
                 }
                 body = Encoding.UTF8.GetString(bytes);
             }
-            string page = head.StartsWith("POST") ? PlayerPage(body) : File.ReadAllText(Path.Combine(folder, "armies.txt"));
+            bool post = head.StartsWith("POST");
+            string page = post ? PlayerPage(body) : File.ReadAllText(Path.Combine(folder, "armies.txt"));
             byte[] content = Encoding.UTF8.GetBytes(page);
-            Write(stream, "HTTP/1.1 200 OK\r\nContent-Type: " + (head.StartsWith("POST") ? "text/html" : "text/plain")
+            Write(stream, "HTTP/1.1 200 OK\r\nContent-Type: " + (post ? "text/html" : "text/plain")
                 + "; charset=utf-8\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n");
             stream.Write(content, 0, content.Length);
         }
