@@ -34,18 +34,16 @@ namespace ArmyProject
                 {
                     int hour = 0;
                     int min = 0;
-                    // span.Hours is only the hour part (0 to 23), so days are dropped. For
-                    // example, 1 day 3 hours 5 minutes shows as "3h 5m".
+                    // The age is the whole number of hours, days included, and the minutes.
                     TimeSpan span = DateTime.Now - DateTime.Parse(entry.Value.Armies.First().Maj);
-                    // Both branches produce the same values.
-                    if (span.Hours == 0)
+                    if ((int)span.TotalHours == 0)
                     {
                         hour = 0;
                         min = span.Minutes;
                     }
                     else
                     {
-                        hour = span.Hours;
+                        hour = (int)span.TotalHours;
                         min = span.Minutes;
                     }
                     if (string.IsNullOrEmpty(entry.Value.Armies.First().Troops))

@@ -55,8 +55,8 @@ namespace ArmyProject
         public void DisplayUpdateNotif()
         {
             UpdateBalloon balloon = new UpdateBalloon();
-            // hh is the 12-hour clock with no AM/PM, so 15:30 shows as 03:30.
-            balloon.BalloonText = DateTime.Now.ToString("dd-MM-yyyy hh:mm");
+            // HH is the 24-hour clock, so 15:30 shows as 15:30.
+            balloon.BalloonText = DateTime.Now.ToString("dd-MM-yyyy HH:mm");
             MyNotification.ShowCustomBalloon(balloon, PopupAnimation.Slide, 5000);
         }
     }
