@@ -128,14 +128,14 @@ namespace ArmyProject
             this.Visibility = Visibility.Hidden;
         }
         /// <summary>
-        /// AlarmDetails raises no change notifications, so these new values only appear once the
-        /// item is redrawn.
+        /// AlarmDetails raises no change notifications, so the row reads its background again.
         /// </summary>
         private void AlarmList_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             AlarmDetails details = (AlarmDetails)((Grid)sender).DataContext;
             details.Parchment = "#311907";
             details.Background = Brushes.LightGray;
+            ((Grid)sender).GetBindingExpression(Grid.BackgroundProperty).UpdateTarget();
         }
 
         private void Close_Click(object sender, RoutedEventArgs e)

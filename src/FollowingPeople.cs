@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Net;
@@ -38,9 +39,15 @@ namespace ArmyProject
         /// </summary>
         ~FollowingPeople()
         {
-            // Saving happens only when the object is finalized, so updates reach disk at
-            // collection or process exit. FileMode.Create truncates the previous file.
-            this.Serialize();
+            // ParseData saves each new snapshot as it comes, so this last save loses nothing when
+            // the file can't be written now. FileMode.Create truncates the previous file.
+            try
+            {
+                this.Serialize();
+            }
+            catch (IOException)
+            {
+            }
         }
 
         /// <summary>
@@ -48,7 +55,8 @@ namespace ArmyProject
         /// </summary>
         public void UpdateValues(ListBox list)
         {
-            foreach (KeyValuePair<string, List<PeopleDetails>> pair in this.Peoples)
+            // ParseData may add a key when the page gives another name, so a copy is walked.
+            foreach (KeyValuePair<string, List<PeopleDetails>> pair in this.Peoples.ToList())
             {
                 ParseData(this.GetData(pair.Key));
             }
@@ -105,7 +113,7 @@ namespace ArmyProject
             {
                 WebRequest req = WebRequest.Create(ConfigurationManager.AppSettings["PlayersSearchUrl"]);
                 req.Method = "POST";
-                string postData = "Perso=" + name + "&ordre=&Page=1";
+                string postData = "Perso=" + WebUtility.UrlEncode(name) + "&ordre=&Page=1";
                 System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
                 byte[] byteArray = encoding.GetBytes(postData);
                 req.ContentType = "application/x-www-form-urlencoded";
@@ -197,8 +205,10 @@ namespace ArmyProject
             this.Peoples[name].Add(details);
 
             // Sorts newest first, so First() in GetAllPeoples returns the latest entry. Each Maj
-            // must parse as a date.
-            this.Peoples[name].Sort((a, b) => DateTime.Parse(b.Maj).CompareTo(DateTime.Parse(a.Maj)));
+            // must parse as a date, read as the French page writes it whatever the culture.
+            CultureInfo page = CultureInfo.GetCultureInfo("fr-FR");
+            this.Peoples[name].Sort((a, b) => DateTime.Parse(b.Maj, page).CompareTo(DateTime.Parse(a.Maj, page)));
+            this.Serialize();
         }
 
         /// <summary>

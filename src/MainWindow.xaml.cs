@@ -254,6 +254,8 @@ namespace ArmyProject
             if (WindowState == WindowState.Maximized)
             {
                 WindowState = WindowState.Normal;
+                // The geometry is saved as the extend button does, so restore goes back to it.
+                if (!FullScreen) FlashWindowInformations();
                 Height = System.Windows.SystemParameters.WorkArea.Height;
                 Width = System.Windows.SystemParameters.WorkArea.Width;
                 Left = 0;                                                   //use saved value =/= always ((0,0) - width)
@@ -520,6 +522,8 @@ namespace ArmyProject
                 parent = InactiveList;
             }
             object data = e.Data.GetData(typeof(string));
+            // Only a filter name pressed in one of the two lists is moved.
+            if (dragSource == null || data == null) return;
             ((System.Collections.IList)dragSource.ItemsSource).Remove(data);
             if(parent.Name == "InactiveList")
             {

@@ -8,7 +8,7 @@ using System.Windows.Shapes;
 namespace ArmyProject
 {
     /// <summary>
-    /// Draws each army of the list at its last city and at the city it may have reached since.
+    /// Draws each army of the list at its last city and at the cities it may have reached since.
     /// </summary>
     public partial class MapRenderer : Window
     {
@@ -27,10 +27,10 @@ namespace ArmyProject
                 }
                 AddMarker(last, army.Name, Brushes.DarkRed);
                 int days = (DateTime.Now - DateTime.Parse(army.Maj)).Days;
-                City reached = cities.Find(x => x.Name == parse.FindPerimetre(army.Citie, days));
-                if (reached != null)
+                List<string> reached = parse.FindPerimetre(army.Citie, days) ?? new List<string>();
+                foreach (City city in cities.FindAll(x => reached.Contains(x.Name)))
                 {
-                    AddMarker(reached, army.Name + " ?", Brushes.Orange);
+                    AddMarker(city, army.Name + " ?", Brushes.Orange);
                 }
             }
         }

@@ -17,8 +17,7 @@ namespace ArmyProject
 
         #region Options etat limite
         /// <summary>
-        /// When no codes file exists, a single default code is created and written out. This throws
-        /// if the ./Codes folder does not exist.
+        /// When no codes file exists, a single default code is created and written out.
         /// </summary>
         public void Deserialize()
         {
@@ -26,10 +25,11 @@ namespace ArmyProject
             if (test)
             {
                 CodesList serializable;
-                System.IO.TextReader TextReader = new StreamReader(@"./Codes/codes");
-                object obj = serializer.Deserialize(TextReader);
-                serializable = (CodesList)obj;
-                TextReader.Close();
+                using (System.IO.TextReader TextReader = new StreamReader(@"./Codes/codes"))
+                {
+                    object obj = serializer.Deserialize(TextReader);
+                    serializable = (CodesList)obj;
+                }
                 codes = serializable;
                 refreshBox();
             }
@@ -44,11 +44,13 @@ namespace ArmyProject
                 });
                 codes = test2;
                 Serialize(test2);
+                refreshBox();
             }
         }
 
         public void Serialize(CodesList codes)
         {
+            Directory.CreateDirectory(@"./Codes");
             TextWriter TextWriter = new StreamWriter(@"./Codes/codes", false);
             serializer.Serialize(TextWriter, codes);
             TextWriter.Close();
@@ -92,11 +94,11 @@ namespace ArmyProject
         #endregion
         #region Boutons
         /// <summary>
-        /// The codes list is replaced with an empty one, and nothing shown reloads it.
+        /// The codes list is read again from its file, which every change has already written.
         /// </summary>
         private void BoutonMenu_Click(object sender, RoutedEventArgs e)
         {
-            codes = new CodesList();
+            Deserialize();
             Hide();        //je le cache au cas ou s'il est caché (pour l'afficher)
             Show();
         }
@@ -189,14 +191,14 @@ namespace ArmyProject
         #endregion
         #region Fonctions Items
         /// <summary>
-        /// Removes the first code where any field contains the given value. An empty text box
-        /// matches every code, so the first code is removed.
+        /// Removes the first code where any field equals the given value. An empty text box
+        /// matches no code.
         /// </summary>
         public void CheckAndChange(CodeDetails details)
         {
             foreach (CodeDetails item in codes.ListCodes)
             {
-                if (item.CodeName.Contains(details.CodeName) || item.CodeColor.Contains(details.CodeColor) || item.CodeNation.Contains(details.CodeNation))
+                if (Same(item.CodeName, details.CodeName) || Same(item.CodeColor, details.CodeColor) || Same(item.CodeNation, details.CodeNation))
                 {
                     // Returning straight after Remove keeps the foreach from throwing on the
                     // changed collection.
@@ -208,28 +210,26 @@ namespace ArmyProject
             }
         }
         /// <summary>
-        /// Updates the first code where any field contains the given value, using the same matching
-        /// as CheckAndChange.
+        /// Updates the first code where any field equals the given value, using the same matching
+        /// as CheckAndChange; the fields left empty keep their value.
         /// </summary>
         public void CheckAndChangeAll(CodeDetails details)
         {
             int i = 0;
             foreach (CodeDetails item in codes.ListCodes)
             {
-                if (item.CodeName.Contains(details.CodeName) || item.CodeColor.Contains(details.CodeColor) || item.CodeNation.Contains(details.CodeNation))
+                if (Same(item.CodeName, details.CodeName) || Same(item.CodeColor, details.CodeColor) || Same(item.CodeNation, details.CodeNation))
                 {
-                    if (details.CodeName != null)
+                    if (details.CodeName != "")
                     {
                         item.CodeName = details.CodeName;
                     }
-                    if (details.CodeColor != null)
+                    if (details.CodeColor != "")
                     {
                         item.CodeColor = details.CodeColor;
 
                     }
-                    // CodeNation is copied when CodeColor is not null, not when CodeNation is not
-                    // null.
-                    if (details.CodeColor != null)
+                    if (details.CodeNation != "")
                     {
                         item.CodeNation = details.CodeNation;
                     }
@@ -240,6 +240,13 @@ namespace ArmyProject
                 }
                 i++;
             }
+        }
+        /// <summary>
+        /// A field given empty names no code.
+        /// </summary>
+        private static bool Same(string field, string value)
+        {
+            return value != "" && field == value;
         }
         public void refreshIndexItem(int step)
         {

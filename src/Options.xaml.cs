@@ -71,7 +71,7 @@ namespace ArmyProject
                 stream.Close();
             }
             catch (Exception e)
-            { Console.WriteLine(e.Message); }
+            { MessageBox.Show(e.Message, "BaliseCodeConf not saved", MessageBoxButton.OK, MessageBoxImage.Error); }
         }
 
         private void GetConfCodes()

@@ -73,9 +73,9 @@ namespace ArmyProject
         
         /// <summary>
         /// Returns the reachable cities, with a budget of two distance units per day; 3 days gives
-        /// 6.
+        /// 6. The list is empty when no neighbour is within the budget.
         /// </summary>
-        public string FindPerimetre(string lastPos, int days)
+        public List<string> FindPerimetre(string lastPos, int days)
         {
             res = new List<string>();
 
@@ -91,8 +91,7 @@ namespace ArmyProject
                 FindRecursively(dest, dayleft);
             }
             res = res.Distinct().ToList();
-            // Only the last distinct name found is returned, not the whole list.
-            return res.Last();
+            return res;
         }
 
         /// <summary>

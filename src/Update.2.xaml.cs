@@ -201,7 +201,8 @@ namespace ArmyProject
 
         private void Refresh_Click(object sender, RoutedEventArgs e)
         {
-            LinkTabList.Items.Remove(GetContent(LinkWeb.Source.AbsoluteUri));
+            // Before any page is opened the browser has no Source, and no row is removed.
+            LinkTabList.Items.Remove(GetContent(LinkWeb.Source?.AbsoluteUri));
             LinkWeb.Navigate("https://army-tracker.example/#/set-army-count/");
         }
 

@@ -214,17 +214,27 @@ namespace ArmyProject
                     window.timer.Interval = TimeSpan.FromHours(_Time);
                     break;
                 case "j":
-                    window.timer.Interval = TimeSpan.FromDays(_Time);
+                    window.timer.Interval = Bounded(TimeSpan.FromDays(_Time));
                     break;
                 case "y":
                     // A year is counted as 365 days, so 1 y gives 365 days.
-                    window.timer.Interval = TimeSpan.FromDays(_Time * 365);
+                    window.timer.Interval = Bounded(TimeSpan.FromDays(_Time * 365));
                     break;
                 default:
                     window.timer.Interval = TimeSpan.FromHours(00 + (8 * 1));
                     break;
             }
             window.timer.Start();
+        }
+
+        /// <summary>
+        /// The timer waits int.MaxValue milliseconds at the most, about 24.8 days, so a longer
+        /// interval reloads at that bound.
+        /// </summary>
+        private static TimeSpan Bounded(TimeSpan interval)
+        {
+            TimeSpan longest = TimeSpan.FromMilliseconds(int.MaxValue);
+            return interval < longest ? interval : longest;
         }
 
         private void SerializeOptions()

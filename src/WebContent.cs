@@ -71,7 +71,7 @@ namespace ArmyProject
         /// <summary>
         /// Reads the army list, one army a line:
         /// Name;Citie;Chef;Prestige;Countrie;Province;State;Maj;Link;Troops;Cout;InfoPerso;
-        /// and adds each new report to the history.
+        /// and adds each new report with a readable Maj to the history.
         /// </summary>
         public void getArmySorted(string data)
         {
@@ -99,6 +99,12 @@ namespace ArmyProject
                     Cout = ReadField(reader),
                     InfoPerso = ReadField(reader)
                 };
+                // Every view of the armies reads Maj as a date, so a report without one is not kept.
+                DateTime maj;
+                if (!DateTime.TryParse(army.Maj, out maj))
+                {
+                    continue;
+                }
                 Armies.Add(army);
                 SerializableArm history;
                 if (!SArms.TryGetValue(army.Name, out history))

@@ -22,10 +22,11 @@ namespace ArmyProject
                 // Determine the path of the current application dynamically
                 string codeBaseExePath = System.Reflection.Assembly.GetExecutingAssembly().CodeBase;
                 UriBuilder uri = new UriBuilder(codeBaseExePath);
-                string path = Uri.UnescapeDataString(uri.Path);
+                // The URI path is "/C:/App/a.exe"; the slash before the drive letter is dropped.
+                string path = Uri.UnescapeDataString(uri.Path).TrimStart('/');
                 int x;
-                // Only the first "EXE" is lowercased, e.g. "/C:/App/ARMY.EXE" becomes
-                // "/C:/App/ARMY.exe".
+                // Only the first "EXE" is lowercased, e.g. "C:/App/ARMY.EXE" becomes
+                // "C:/App/ARMY.exe".
                 if ((x = path.IndexOf("EXE")) >= 0)
                     path = path.Remove(x, 3).Insert(x, "exe");
                 // Turns URI slashes into Windows separators, e.g. "C:/App/a.exe" becomes

@@ -56,9 +56,8 @@ namespace ArmyProject
             int begin = FileFullContent.IndexOf("cityname");
             string contents = "";
             int save = 0;
-            // The loop ends only when "cityname" is found at index 0. IndexOf returns -1 when
-            // nothing is left, so the exit depends on the substring arithmetic below.
-            while (begin != 0)
+            // IndexOf returns -1 when no "cityname" is left, which ends the loop.
+            while (begin != -1)
             {
                 save = 0;
                 contents = "";
@@ -79,7 +78,8 @@ namespace ArmyProject
                 catch (System.ArgumentOutOfRangeException)
                 {
                 }
-                save = FileFullContent.IndexOf("cityname");
+                // The search starts past index 0, where the name just read stays when a tag is missing.
+                save = FileFullContent.IndexOf("cityname", 1);
                 // A name is kept only if the next "cityname" falls within the first 1/80 of the
                 // remaining text. For example, with 8000 characters left, the next one must be
                 // before index 100.
@@ -87,8 +87,9 @@ namespace ArmyProject
                 {
                     Liste.Add(contents);
                 }
+                // The text is cut where the next name starts, so begin is 0 then, or -1 at the end.
+                FileFullContent = FileFullContent.Substring(save < 0 ? 0 : save);
                 begin = FileFullContent.IndexOf("cityname");
-                FileFullContent = FileFullContent.Substring(save + 5);
             }
             if (Liste.Count > 1)
             {

@@ -239,6 +239,9 @@ namespace ArmyProject
                     }
                     APopup = _Options.APopup;
                     ASound = _Options.ASound;
+                    // The switches' flags start from the loaded state, so the first click turns it off.
+                    PopupClick = APopup;
+                    AlarmClick = ASound;
                     CheckActive.IsChecked = _Options.LeaveEnable;
                 }
             }

@@ -44,6 +44,9 @@ namespace ArmyProject.Tests
 
             Assert.Equal(new[] { "Lille", "Reims" }, people.GetAPeople("Jean Valmont").Select(x => x.CitySaw));
             Assert.Equal("13", people.GetAllPeoples().Single().Level);
+            FollowingPeople reloaded = new FollowingPeople();
+            GC.SuppressFinalize(reloaded);
+            Assert.Equal(new[] { "Lille", "Reims" }, reloaded.GetAPeople("Jean Valmont").Select(x => x.CitySaw));
         }
 
         [Fact]

@@ -14,11 +14,13 @@ namespace ArmyProject.Tests
         {
             ParsingLinkTxt parse = new ParsingLinkTxt();
 
-            // From Paris, Rouen, Reims and Orleans are 2 away; Lyon 7, Toulouse 8, Marseille 10.
-            Assert.Contains(parse.FindPerimetre("Paris", 1), new[] { "Rouen", "Reims", "Orleans" });
-            string threeDays = parse.FindPerimetre("Paris", 3);
-            Assert.NotNull(threeDays);
-            Assert.DoesNotContain(threeDays, new[] { "Lyon", "Toulouse", "Marseille" });
+            // From Paris, Rouen, Reims and Orleans are 2 away; Lille 3, Nantes and Dijon 5, Lyon 7.
+            Assert.Equal(new[] { "Orleans", "Reims", "Rouen" }, parse.FindPerimetre("Paris", 1).OrderBy(x => x));
+            List<string> threeDays = parse.FindPerimetre("Paris", 3);
+            Assert.Contains("Nantes", threeDays);
+            Assert.Contains("Dijon", threeDays);
+            Assert.DoesNotContain("Lyon", threeDays);
+            Assert.Empty(parse.FindPerimetre("Paris", 0));
         }
 
         [Fact]

@@ -19,7 +19,7 @@ namespace ArmyProject.Tests
         private WebContent Download()
         {
             Serve("armies.txt", Army("Garde", "Paris", "Royaume de France", "Ile-de-France", oldMaj, "2000"),
-                Army("Rhin", "Strasbourg", "Autriche", "Alsace", oldMaj, "1500"));
+                Army("Rhin", "Strasbourg", "Autriche", "Alsace", oldMaj, "1500"), Army("Undated", "Lyon", "Prusse", "Lyonnais", "", "900"));
             WebContent content = new WebContent();
             content.getArmySorted(content.getWebContent());
             return content;

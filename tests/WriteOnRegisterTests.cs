@@ -14,6 +14,7 @@ namespace ArmyProject.Tests
 
             register.SetRegistery(true);
             Assert.Contains("ArmyProject.exe", (string)run.GetValue("ArmyProject"));
+            Assert.False(((string)run.GetValue("ArmyProject")).StartsWith("\\"));
 
             register.SetRegistery(false);
             Assert.Null(run.GetValue("ArmyProject"));
