@@ -259,7 +259,7 @@ namespace ArmyProject
         /// <summary>
         /// Code for the button add on the watchlist
         /// </summary>
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void ButtonWatchlist_Click(object sender, RoutedEventArgs e)
         {
             // Works as a toggle: an army already in the watchlist is removed, otherwise it is
             // added.
@@ -383,7 +383,7 @@ namespace ArmyProject
         /// <summary>
         /// Allow us to add manually an army 
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void ButtonAddArmy_Click(object sender, RoutedEventArgs e)
         {
             // Also a toggle. A typed name that matches an entry in the drop-down removes it,
             // otherwise the name is added, even if WebContent does not know it.

@@ -78,7 +78,7 @@ namespace ArmyProject
                     AllCities.Add(inserto);
                 }
             }
-            Label1.ItemsSource = AllCities;
+            Reports.ItemsSource = AllCities;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -134,7 +134,7 @@ namespace ArmyProject
             view.GroupDescriptions.Add(new PropertyGroupDescription("Countrie"));
             view.GroupDescriptions.Add(new PropertyGroupDescription("Province"));
 
-            Label1.ItemsSource = view;
+            Reports.ItemsSource = view;
         }
     }
 }

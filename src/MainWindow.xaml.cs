@@ -541,7 +541,7 @@ namespace ArmyProject
         /// Builds the map from armies that were last updated between 2 and 5 whole days ago and
         /// belong to "Royaume de France". Entries are assumed to be newest first.
         /// </summary>
-        private void Button_Click(object sender, RoutedEventArgs e)
+        private void ButtonMap_Click(object sender, RoutedEventArgs e)
         {
             List<ArmyDetails> list = new List<ArmyDetails>();
 
@@ -602,7 +602,7 @@ namespace ArmyProject
         /// <summary>
         /// Same row-expansion pattern as the army list, but reading from People.
         /// </summary>
-        private void StackPanel_MouseLeftButtonDown_1(object sender, MouseButtonEventArgs e)
+        private void PersoStackPanel_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             FollowingPeople.PeopleDetails details = (FollowingPeople.PeopleDetails)((StackPanel)sender).DataContext;
             UIElement child = ((StackPanel)sender).Children[0];
@@ -619,7 +619,7 @@ namespace ArmyProject
         {
         }
 
-        private void Button_Click_1(object sender, RoutedEventArgs e)
+        private void ButtonAddPerso_Click(object sender, RoutedEventArgs e)
         {
             AddPersosEntry();
         }

@@ -63,7 +63,7 @@ namespace ArmyProject
             {
                 ObColl.Add(GetContent(item.CodeName));
             }
-            CodesIndexRFZS.ItemsSource = ObColl;
+            CodesIndex.ItemsSource = ObColl;
         }
 
         private ImageSource ICON;
@@ -113,7 +113,7 @@ namespace ArmyProject
                     ObColl.Add(GetContent(item.CodeName));
                 }
             }
-            CodesIndexRFZS.ItemsSource = ObColl;
+            CodesIndex.ItemsSource = ObColl;
         }
 
         private void AddItem_Click(object sender, RoutedEventArgs e)

@@ -317,7 +317,7 @@ namespace ArmyProject
         /// clears it and ends the loop after its current delay.
         /// </summary>
         bool buttondown = false;
-        private void TextBlock_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void Increase_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (buttondown == false)
             {
@@ -326,7 +326,7 @@ namespace ArmyProject
                 launchIncrease();
             }
         }
-        private void TextBlock_MouseLeftButtonDown_1(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void Decrease_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (buttondown == false)
             {
@@ -334,7 +334,7 @@ namespace ArmyProject
                 launchDecrease();
             }
         }
-        private void TextBlock_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e) { buttondown = false; }
+        private void Counter_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e) { buttondown = false; }
         #endregion
     }
 }
