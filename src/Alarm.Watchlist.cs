@@ -293,7 +293,7 @@ namespace ArmyProject
         /// The 500 ms wait gives the pointer time to move from the checkbox onto the popup. If it
         /// gets there in time, inPopup keeps the popup open.
         /// </summary>
-        async Task Taks_Methode()
+        async Task ClosePopupLater()
         {
             await Task.Delay(500);
             if (!inPopup)
@@ -306,7 +306,7 @@ namespace ArmyProject
         /// </summary>
         private async void CheckActive_MouseLeave(object sender, MouseEventArgs e)
         {
-            await Taks_Methode();
+            await ClosePopupLater();
         }
         /// <summary>
         /// Makes the popup close as soon as we leave it

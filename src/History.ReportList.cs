@@ -122,9 +122,9 @@ namespace ArmyProject
 
         public async void FindData(TextBox textBox)
         {
-            await Taks_FindResult(textBox);
+            await FindResult(textBox);
         }
-        private async Task Taks_FindResult(TextBox textBox)
+        private async Task FindResult(TextBox textBox)
         {
             var result = GetDisplayedList().Where(item => item.Name.IndexOf(textBox.Text, 0, StringComparison.OrdinalIgnoreCase) != -1
         || item.Citie.IndexOf(textBox.Text, 0, StringComparison.OrdinalIgnoreCase) != -1

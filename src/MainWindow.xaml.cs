@@ -155,14 +155,14 @@ namespace ArmyProject
             launch();
         }
         /// <summary>
-        /// Fire-and-forget async void; an exception thrown inside Taks_Methode is not observed by
+        /// Fire-and-forget async void; an exception thrown inside NotifyAndMakeAlarms is not observed by
         /// any caller.
         /// </summary>
         public async void launch() //To use if we will implement an up
         {
-            await Taks_Methode();
+            await NotifyAndMakeAlarms();
         }
-        private async Task Taks_Methode()
+        private async Task NotifyAndMakeAlarms()
         {
             // The 5 second delay runs after the constructor returns, so Update and ico can be set
             // by the time the checks below run.
@@ -324,13 +324,13 @@ namespace ArmyProject
         }
         public async void FindData(TextBox textBox)
         {
-            await Taks_FindResult(textBox);
+            await FindResult(textBox);
         }
         /// <summary>
         /// Matching is a case-insensitive substring test on Name, Citie, Chef or Province. A null
         /// field throws here. An empty text matches every row.
         /// </summary>
-        private async Task Taks_FindResult(TextBox textBox)
+        private async Task FindResult(TextBox textBox)
         {
             var result = DispMet.GetDisplayedList().Where(item => item.Name.IndexOf(textBox.Text, 0, StringComparison.OrdinalIgnoreCase) != -1 
         || item.Citie.IndexOf(textBox.Text, 0, StringComparison.OrdinalIgnoreCase) != -1

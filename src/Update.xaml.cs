@@ -288,9 +288,9 @@ namespace ArmyProject
         #region Increase decrease controles
         public async void launchIncrease()
         {
-            await TaksIncrease_Methode();
+            await IncreaseWhileDown();
         }
-        async Task TaksIncrease_Methode()
+        async Task IncreaseWhileDown()
         {
             // Repeats while the button is held. The delay shortens by 3 ms each step from 150 ms
             // down to a floor of 50 ms, so the hold speeds up after about 33 steps.
@@ -302,9 +302,9 @@ namespace ArmyProject
         }
         public async void launchDecrease()
         {
-            await TaksDecrease_Methode();
+            await DecreaseWhileDown();
         }
-        async Task TaksDecrease_Methode()
+        async Task DecreaseWhileDown()
         {
             for (int i = 0; buttondown == true; i += 3)
             {
