@@ -26,34 +26,29 @@ namespace ArmyProject
             // TimeSpan.Days drops the part of a day, so an update 47 hours old gives 1 and is
             // kept, while 48 hours gives 2 and is dropped. DateTime.Parse throws if Maj is not a
             // date.
-            var notsupposedToBeUsed = from item in tmp
+            return from item in tmp
                                       where (DateTime.Now - DateTime.Parse(item.Maj)).Days < 2
                                       select item;
-            return notsupposedToBeUsed;
         }
         public IEnumerable<ArmyDetails> FiltreByCurUpdate(List<ArmyDetails> tmp, List<ArmyDetails> tmp2) //tmp is old (display list, the one beeing updated) tmp2 is the new one
         {
             // Keeps the order of tmp and matches on Name only.
-            var ListCu = from item in tmp
+            return from item in tmp
                 where tmp2.Find(x => x.Name == item.Name) != null //we're filtering to get the only army present in both arrays
                          select item;
-            return ListCu;
         }
         public IEnumerable<ArmyDetails> FiltreByFrenchOnly(List<ArmyDetails> tmp)
         {
             // Case-sensitive substring match, so "France (Nord)" passes but "france" does not.
-            var Frlist = from item in tmp
+            return from item in tmp
                 where item.Countrie.IndexOf("France") >= 0
                 select item;
-
-            return Frlist;
         }
         public IEnumerable<ArmyDetails> FiltreEnnemiesOnly(List<ArmyDetails> tmp, List<string> alarms)
         {
-            var Enlist = from item in tmp
+            return from item in tmp
                          where alarms.Find(x => x == item.Name) != null
                          select item;
-            return Enlist;
         }
         public IEnumerable<ArmyDetails> FiltreEnnemies(List<ArmyDetails> tmp, List<ArmyDetails> tmp2, List<string> alarms)
         {

@@ -21,29 +21,24 @@ namespace ArmyProject
         /// </summary>
         public void Deserialize()
         {
-            bool test = File.Exists(@"./Codes/codes");
-            if (test)
+            if (File.Exists(@"./Codes/codes"))
             {
-                CodesList serializable;
                 using (System.IO.TextReader TextReader = new StreamReader(@"./Codes/codes"))
                 {
-                    object obj = serializer.Deserialize(TextReader);
-                    serializable = (CodesList)obj;
+                    codes = (CodesList)serializer.Deserialize(TextReader);
                 }
-                codes = serializable;
                 refreshBox();
             }
             else
             {
-                CodesList test2 = new CodesList();
-                test2.ListCodes.Add(new CodeDetails
+                codes = new CodesList();
+                codes.ListCodes.Add(new CodeDetails
                 {
                     CodeName = "IMPORTANT STRATEGIE ADMIN",
                     CodeColor = "#df2218",
                     CodeNation = "Network"
                 });
-                codes = test2;
-                Serialize(test2);
+                Serialize(codes);
                 refreshBox();
             }
         }

@@ -239,13 +239,10 @@ namespace ArmyProject
         /// </summary>
         private void Deserialize()
         {
-            bool test = File.Exists(@"./Updater/status");
-            if (test)
+            if (File.Exists(@"./Updater/status"))
             {
-                UpdateTempData serializable;
                 System.IO.TextReader TextReader = new StreamReader(@"./Updater/status");
-                object obj = serializer.Deserialize(TextReader);
-                serializable = (UpdateTempData)obj;
+                UpdateTempData serializable = (UpdateTempData)serializer.Deserialize(TextReader);
                 TextReader.Close();
 
                 Enabled = serializable.Enabled;
