@@ -98,11 +98,11 @@ namespace ArmyProject
             InitializeComponent();
             // The window has no system chrome (WindowStyle None), so dragging the top bar is the
             // only way to move it.
-            TopBar.MouseLeftButtonDown += (param0, param1) => DragMove();               //allow drag moove
+            TopBar.MouseLeftButtonDown += delegate { DragMove(); };               //allow drag moove
             Display = false;                                                    //show details (for army and private message)
             FullScreen = false;                                                 //window use fullscreen
             Info = new WindowInfo();                                            //save current window dimensions & position
-            FlashWindowInformations();
+            SaveWindowInformations();
             content = new WebContent();                                         //object allowing information transfer between classes
             XMLcontent = new XMLContent();                            //file rights to parse armies
             // Fills content.SArms and content.Armies, which Window_Loaded and the alarms read
@@ -188,7 +188,7 @@ namespace ArmyProject
         /// Height is stored in sizex and Width in sizey; the restore code reads them back the same
         /// crossed way, so both sides must change together.
         /// </summary>
-        private void FlashWindowInformations()
+        private void SaveWindowInformations()
         {
             Info.sizex = Height;                                            //get the dimensions
             Info.sizey = Width;
@@ -202,10 +202,9 @@ namespace ArmyProject
         /// </summary>
         private void ButtonExtend_Click(object sender, RoutedEventArgs e)
         {
-            bool boola = true;
             if (false == FullScreen)
             {
-                FlashWindowInformations();
+                SaveWindowInformations();
                 Height = System.Windows.SystemParameters.WorkArea.Height;
                 Width = System.Windows.SystemParameters.WorkArea.Width;
                 // The window is placed at the work-area origin instead of being centred.
@@ -214,7 +213,7 @@ namespace ArmyProject
                 FullScreen = true;
                 ImageExtend.Source = new BitmapImage(new Uri("pack://siteoforigin:,,,/Icons/button_extend_reduce.png"));
             }
-            else if (boola == FullScreen)
+            else
             {
                 FullScreen = false;
                 Height = Info.sizex;
@@ -223,7 +222,6 @@ namespace ArmyProject
                 Top = Info.posy;
                 ImageExtend.Source = new BitmapImage(new Uri("pack://siteoforigin:,,,/Icons/button_extend_active.png"));
             }
-            else { }
         }
         /// <summary>
         /// Moving a full-screen window, for example by dragging the top bar, restores the saved
@@ -255,7 +253,7 @@ namespace ArmyProject
             {
                 WindowState = WindowState.Normal;
                 // The geometry is saved as the extend button does, so restore goes back to it.
-                if (!FullScreen) FlashWindowInformations();
+                if (!FullScreen) SaveWindowInformations();
                 Height = System.Windows.SystemParameters.WorkArea.Height;
                 Width = System.Windows.SystemParameters.WorkArea.Width;
                 Left = 0;                                                   //use saved value =/= always ((0,0) - width)
@@ -346,8 +344,7 @@ namespace ArmyProject
         }
         private void TextBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            TextBox sendb = sender as TextBox;
-            FindData(sendb);
+            FindData(sender as TextBox);
         }
         #endregion
 
