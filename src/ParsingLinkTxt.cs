@@ -87,7 +87,7 @@ namespace ArmyProject
             }
             foreach (RefNode dest in start.linked)
             {
-                int dayleft = ((int)days) * 2;
+                int dayleft = days * 2;
                 FindRecursively(dest, dayleft);
             }
             res = res.Distinct().ToList();

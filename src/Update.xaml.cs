@@ -57,7 +57,7 @@ namespace ArmyProject
                 // Turning auto update on with a zero count moves it to 1 minute, so the timer
                 // never gets a zero interval.
                 if (value == true && _Time == 0)
-                    InCreaseCounter();
+                    IncreaseCounter();
                 // Turning it off resets the count and the unit, so the next "+" starts again from
                 // 1 minute.
                 if (value == false)
@@ -95,7 +95,7 @@ namespace ArmyProject
         /// Steps the interval up by one. Past 60 minutes it becomes 1 hour, at 24 hours it becomes
         /// 1 day, and at 365 days it becomes 1 year. For example, 60 m then "+" gives 1 h.
         /// </summary>
-        private void InCreaseCounter()
+        private void IncreaseCounter()
         {
             _Time++;
             // Any increase turns auto update on. _Time is already above zero here, so the
@@ -221,7 +221,7 @@ namespace ArmyProject
                     window.timer.Interval = Bounded(TimeSpan.FromDays(_Time * 365));
                     break;
                 default:
-                    window.timer.Interval = TimeSpan.FromHours(00 + (8 * 1));
+                    window.timer.Interval = TimeSpan.FromHours(8);
                     break;
             }
             window.timer.Start();
@@ -297,7 +297,7 @@ namespace ArmyProject
             for (int i = 0; buttondown == true; i += 3)
             {
                 await Task.Delay(150 - i < 50 ? 50 : 150 - i);
-                InCreaseCounter();
+                IncreaseCounter();
             }
         }
         public async void launchDecrease()
