@@ -27,28 +27,28 @@ namespace ArmyProject
             // kept, while 48 hours gives 2 and is dropped. DateTime.Parse throws if Maj is not a
             // date.
             return from item in tmp
-                                      where (DateTime.Now - DateTime.Parse(item.Maj)).Days < 2
-                                      select item;
+                   where (DateTime.Now - DateTime.Parse(item.Maj)).Days < 2
+                   select item;
         }
         public IEnumerable<ArmyDetails> FiltreByCurUpdate(List<ArmyDetails> tmp, List<ArmyDetails> tmp2) //tmp is old (display list, the one beeing updated) tmp2 is the new one
         {
             // Keeps the order of tmp and matches on Name only.
             return from item in tmp
-                where tmp2.Find(x => x.Name == item.Name) != null //we're filtering to get the only army present in both arrays
-                         select item;
+                   where tmp2.Find(x => x.Name == item.Name) != null //we're filtering to get the only army present in both arrays
+                   select item;
         }
         public IEnumerable<ArmyDetails> FiltreByFrenchOnly(List<ArmyDetails> tmp)
         {
             // Case-sensitive substring match, so "France (Nord)" passes but "france" does not.
             return from item in tmp
-                where item.Countrie.IndexOf("France") >= 0
-                select item;
+                   where item.Countrie.IndexOf("France") >= 0
+                   select item;
         }
         public IEnumerable<ArmyDetails> FiltreEnnemiesOnly(List<ArmyDetails> tmp, List<string> alarms)
         {
             return from item in tmp
-                         where alarms.Find(x => x == item.Name) != null
-                         select item;
+                   where alarms.Find(x => x == item.Name) != null
+                   select item;
         }
         public IEnumerable<ArmyDetails> FiltreEnnemies(List<ArmyDetails> tmp, List<ArmyDetails> tmp2, List<string> alarms)
         {
