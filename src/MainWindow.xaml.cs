@@ -28,8 +28,8 @@ namespace ArmyProject
             public WindowInfo() { }
             public double posx;
             public double posy;
-            public double sizex;
-            public double sizey;
+            public double height;
+            public double width;
         }
 
         /// <summary>
@@ -185,13 +185,12 @@ namespace ArmyProject
             Alarm.MakeAlarms(content, Update, ico);
         }
         /// <summary>
-        /// Height is stored in sizex and Width in sizey; the restore code reads them back the same
-        /// crossed way, so both sides must change together.
+        /// Keeps the size and position that restoring from full screen puts back.
         /// </summary>
         private void SaveWindowInformations()
         {
-            Info.sizex = Height;                                            //get the dimensions
-            Info.sizey = Width;
+            Info.height = Height;                                           //get the dimensions
+            Info.width = Width;
             Info.posx = Left;                                               //and position
             Info.posy = Top;
         }
@@ -216,8 +215,8 @@ namespace ArmyProject
             else
             {
                 FullScreen = false;
-                Height = Info.sizex;
-                Width = Info.sizey;
+                Height = Info.height;
+                Width = Info.width;
                 Left = Info.posx;
                 Top = Info.posy;
                 ImageExtend.Source = new BitmapImage(new Uri("pack://siteoforigin:,,,/Icons/button_extend_active.png"));
@@ -232,8 +231,8 @@ namespace ArmyProject
             if(FullScreen == true)
             {
                 FullScreen = false;
-                Height = Info.sizex;
-                Width = Info.sizey;
+                Height = Info.height;
+                Width = Info.width;
 
                 // Minimising and restoring at once makes the move take effect.
                 WindowState = WindowState.Minimized;                        //fix of a bug where move function not working
